@@ -90,8 +90,9 @@ public class MovementController : MonoBehaviour
             // speedMultiplier 2 give a new step every 0.5 s. A speedMultiplier of 0 makes the
             // interval infinite.
             nextUpdate = Time.time + (float) (stepTimeInSeconds / speedMultiplier);
-            // Deviation is recorded for the step that just ended, before currentStep moves on.
-            if (mode == MODE_RUNNING)
+            // Deviation is recorded for the step that just ended, before currentStep moves on. Step 0
+            // has not been played before its snap below, so a boundary at step 0 records nothing.
+            if (mode == MODE_RUNNING && currentStep > 0)
             {
                 // calc deviation
                 gameObject.GetComponent<StatisticUpdater>().setMeanDeviation(currentStep);
