@@ -38,7 +38,7 @@ public class StatisticUpdater : MonoBehaviour
         // Each axis shows the local Euler component it rotates about; Unity reports these in 0 to
         // 360, so small negative angles read near 360.
         a1.text = gameObject.GetComponent<MovementController>().axis1.transform.localEulerAngles.y.ToString("0.00");
-        a2.text = gameObject.GetComponent<MovementController>().axis2.transform.localEulerAngles.y.ToString("0.00");
+        a2.text = gameObject.GetComponent<MovementController>().axis2.transform.localEulerAngles.z.ToString("0.00");
         a3.text = gameObject.GetComponent<MovementController>().axis3.transform.localEulerAngles.z.ToString("0.00");
         a4.text = gameObject.GetComponent<MovementController>().axis4.transform.localEulerAngles.x.ToString("0.00");
         a5.text = gameObject.GetComponent<MovementController>().axis5.transform.localEulerAngles.y.ToString("0.00");
