@@ -6,8 +6,6 @@ using System.Dynamic;
 using System.Globalization;
 using System.IO;
 using System.Net.Http;
-using System.Net.Http.Headers;
-using System.Text;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -39,22 +37,15 @@ namespace AdysTech.InfluxDB.Client.Net
     {
         private static readonly HttpClient http = new HttpClient();
         private readonly string url;
-        private readonly AuthenticationHeaderValue authorization;
 
         public InfluxDBClient(string url, string userName, string password)
         {
             this.url = url.TrimEnd('/');
-            if (userName != "")
-            {
-                authorization = new AuthenticationHeaderValue("Basic", Convert.ToBase64String(Encoding.UTF8.GetBytes(userName + ":" + password)));
-            }
         }
 
         public async Task<List<InfluxSeries>> QueryMultiSeriesAsync(string dbName, string query)
         {
-            var request = new HttpRequestMessage(HttpMethod.Get, url + "/query?db=" + Uri.EscapeDataString(dbName) + "&q=" + Uri.EscapeDataString(query));
-            request.Headers.Authorization = authorization;
-            using var response = await http.SendAsync(request);
+            using var response = await http.GetAsync(url + "/query?db=" + Uri.EscapeDataString(dbName) + "&q=" + Uri.EscapeDataString(query));
             var body = await response.Content.ReadAsStringAsync();
             if (!response.IsSuccessStatusCode)
             {

@@ -53,11 +53,7 @@ namespace UnityEngine
         public Vector3 position;
         public Vector3 localEulerAngles;
 
-        public Vector3 eulerAngles
-        {
-            get { return localEulerAngles; }
-            set { localEulerAngles = value; }
-        }
+        public Vector3 eulerAngles => localEulerAngles;
     }
 
     public class GameObject

@@ -22,9 +22,18 @@ public class RobotCycleTests
 
     private static RobotScene started(int dataSet, int cycle)
     {
-        var scene = typed("dataSet " + dataSet, "cycle " + cycle, "timePerStep 0.1", "start");
-        Assert.True(SpinWait.SpinUntil(() => scene.movement.mode == (int) Constants.Mode.Play, 10000));
+        var scene = typed("dataSet " + dataSet, "cycle " + cycle, "timePerStep 0.1");
+        clickStart(scene);
         return scene;
+    }
+
+    /// <summary>
+    /// Clicks start and waits until the replay runs.
+    /// </summary>
+    private static void clickStart(RobotScene scene)
+    {
+        scene.act("start");
+        Assert.True(SpinWait.SpinUntil(() => scene.movement.mode == (int) Constants.Mode.Play, 10000));
     }
 
     /// <summary>
@@ -136,8 +145,7 @@ public class RobotCycleTests
         Assert.Equal((int) Constants.Mode.Neutral, movement.mode);
         Assert.Equal(0, movement.currentStep);
 
-        scene.act("start");
-        Assert.True(SpinWait.SpinUntil(() => movement.mode == (int) Constants.Mode.Play, 10000));
+        clickStart(scene);
         runUntil(scene, () => movement.currentStep == 5);
         scene.act("reset");
         Assert.Equal((int) Constants.Mode.Neutral, movement.mode);
