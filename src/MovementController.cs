@@ -121,10 +121,10 @@ public class MovementController : MonoBehaviour
                     moveRobotForGivenTime(Time.deltaTime);
                 }
             }
-            else
+            else if (mode == MODE_RUNNING)
             {
-                // Reaching the end or being paused both return to neutral with step 0. Resuming
-                // from a pause therefore restarts the cycle.
+                // Reaching the end returns to neutral with step 0. A pause keeps its step, so
+                // start resumes from there.
                 mode = MODE_NEUTRAL;
                 currentStep = 0;
             }
@@ -305,7 +305,12 @@ public class MovementController : MonoBehaviour
 
     public async Task startNewCycle()
     {
-        gameObject.GetComponent<StatisticUpdater>().resetDeviation();
+        // A start from a later step, as a pause leaves it, resumes there, so the deviation summed so
+        // far stays.
+        if (currentStep == 0)
+        {
+            gameObject.GetComponent<StatisticUpdater>().resetDeviation();
+        }
         setSettings();
         // load current cycle
         await loadCycle(cycleToSimulate);
@@ -373,10 +378,9 @@ public class MovementController : MonoBehaviour
         Debug.Log(currentStep);
 
         float a1Speed = (float) (toLoad.getFullCycleFromAxis(1)[currentStep] - toLoad.getFullCycleFromAxis(1)[currentStep - 1]);
-        // Axes 2 and 4 apply the recorded change with inverted sign.
-        float a2Speed = (-(float) (toLoad.getFullCycleFromAxis(2)[currentStep] - toLoad.getFullCycleFromAxis(2)[currentStep - 1]));
+        float a2Speed = ((float) (toLoad.getFullCycleFromAxis(2)[currentStep] - toLoad.getFullCycleFromAxis(2)[currentStep - 1]));
         float a3Speed = (float) (toLoad.getFullCycleFromAxis(3)[currentStep] - toLoad.getFullCycleFromAxis(3)[currentStep - 1]);
-        float a4Speed = (-(float) (toLoad.getFullCycleFromAxis(4)[currentStep] - toLoad.getFullCycleFromAxis(4)[currentStep - 1]));
+        float a4Speed = ((float) (toLoad.getFullCycleFromAxis(4)[currentStep] - toLoad.getFullCycleFromAxis(4)[currentStep - 1]));
         float a5Speed = (float) (toLoad.getFullCycleFromAxis(5)[currentStep] - toLoad.getFullCycleFromAxis(5)[currentStep - 1]);
         float a6Speed = (float) (toLoad.getFullCycleFromAxis(6)[currentStep] - toLoad.getFullCycleFromAxis(6)[currentStep - 1]);
         

@@ -48,14 +48,14 @@ public class RobotCycleTests
         }
     }
 
-    private static void assertAxesOnStep(MovementController movement, ActionCycle cycle, int step)
+    private static void assertAxesOnStep(MovementController movement, ActionCycle cycle, int step, double tolerance = 0)
     {
-        Assert.Equal((float) cycle.getFullCycleFromAxis(1)[step], movement.axis1.transform.localEulerAngles.y);
-        Assert.Equal((float) cycle.getFullCycleFromAxis(2)[step], movement.axis2.transform.localEulerAngles.z);
-        Assert.Equal((float) cycle.getFullCycleFromAxis(3)[step], movement.axis3.transform.localEulerAngles.z);
-        Assert.Equal((float) cycle.getFullCycleFromAxis(4)[step], movement.axis4.transform.localEulerAngles.x);
-        Assert.Equal((float) cycle.getFullCycleFromAxis(5)[step], movement.axis5.transform.localEulerAngles.y);
-        Assert.Equal((float) cycle.getFullCycleFromAxis(6)[step], movement.axis6.transform.localEulerAngles.z);
+        Assert.Equal((float) cycle.getFullCycleFromAxis(1)[step], movement.axis1.transform.localEulerAngles.y, tolerance);
+        Assert.Equal((float) cycle.getFullCycleFromAxis(2)[step], movement.axis2.transform.localEulerAngles.z, tolerance);
+        Assert.Equal((float) cycle.getFullCycleFromAxis(3)[step], movement.axis3.transform.localEulerAngles.z, tolerance);
+        Assert.Equal((float) cycle.getFullCycleFromAxis(4)[step], movement.axis4.transform.localEulerAngles.x, tolerance);
+        Assert.Equal((float) cycle.getFullCycleFromAxis(5)[step], movement.axis5.transform.localEulerAngles.y, tolerance);
+        Assert.Equal((float) cycle.getFullCycleFromAxis(6)[step], movement.axis6.transform.localEulerAngles.z, tolerance);
     }
 
     [Fact]
@@ -108,6 +108,8 @@ public class RobotCycleTests
         Assert.Equal(72, lastStep);
         Assert.Equal((int) Constants.Mode.Neutral, movement.mode);
         Assert.Equal(0, movement.currentStep);
+        // Every axis, 2 and 4 too, has followed the recorded changes to the last pose, within a few steps' change.
+        assertAxesOnStep(movement, movement.currentCycle, 72, 2);
     }
 
     [Fact]
@@ -135,18 +137,23 @@ public class RobotCycleTests
     }
 
     [Fact]
-    public void pauseAndResetStopTheReplay()
+    public void pauseHoldsAndResetStopsTheReplay()
     {
         var scene = started(1, 250);
         var movement = scene.movement;
         runUntil(scene, () => movement.currentStep == 5);
         scene.act("pause");
+        var angle = movement.axis1.transform.localEulerAngles.y;
         scene.frame(Time.time + 0.05f);
-        Assert.Equal((int) Constants.Mode.Neutral, movement.mode);
-        Assert.Equal(0, movement.currentStep);
+        Assert.Equal((int) Constants.Mode.Pause, movement.mode);
+        Assert.Equal(5, movement.currentStep);
+        Assert.Equal(angle, movement.axis1.transform.localEulerAngles.y);
 
+        // Start resumes from the paused step and keeps the deviation summed before the pause.
         clickStart(scene);
-        runUntil(scene, () => movement.currentStep == 5);
+        Assert.Equal(5, movement.currentStep);
+        runUntil(scene, () => movement.currentStep == 8);
+        Assert.Equal(0.25503, double.Parse(scene.statistics.meanDeviation.text), 3);
         scene.act("reset");
         Assert.Equal((int) Constants.Mode.Neutral, movement.mode);
         Assert.Equal(0, movement.currentStep);
