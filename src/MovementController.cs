@@ -378,9 +378,9 @@ public class MovementController : MonoBehaviour
         Debug.Log(currentStep);
 
         float a1Speed = (float) (toLoad.getFullCycleFromAxis(1)[currentStep] - toLoad.getFullCycleFromAxis(1)[currentStep - 1]);
-        float a2Speed = ((float) (toLoad.getFullCycleFromAxis(2)[currentStep] - toLoad.getFullCycleFromAxis(2)[currentStep - 1]));
+        float a2Speed = (float) (toLoad.getFullCycleFromAxis(2)[currentStep] - toLoad.getFullCycleFromAxis(2)[currentStep - 1]);
         float a3Speed = (float) (toLoad.getFullCycleFromAxis(3)[currentStep] - toLoad.getFullCycleFromAxis(3)[currentStep - 1]);
-        float a4Speed = ((float) (toLoad.getFullCycleFromAxis(4)[currentStep] - toLoad.getFullCycleFromAxis(4)[currentStep - 1]));
+        float a4Speed = (float) (toLoad.getFullCycleFromAxis(4)[currentStep] - toLoad.getFullCycleFromAxis(4)[currentStep - 1]);
         float a5Speed = (float) (toLoad.getFullCycleFromAxis(5)[currentStep] - toLoad.getFullCycleFromAxis(5)[currentStep - 1]);
         float a6Speed = (float) (toLoad.getFullCycleFromAxis(6)[currentStep] - toLoad.getFullCycleFromAxis(6)[currentStep - 1]);
         
