@@ -23,7 +23,7 @@ public class MovementController : MonoBehaviour
     public GameObject runButton;
 
     private List<ActionCycle> allActionCycles;
-    public ActionCycle stdCyle;
+    public ActionCycle stdCycle;
     public ActionCycle currentCycle;
     
     public int mode;
@@ -143,7 +143,7 @@ public class MovementController : MonoBehaviour
 
     async Task loadStdCycle()
     {
-        this.stdCyle = new ActionCycle();
+        this.stdCycle = new ActionCycle();
 
         var client = new InfluxDBClient(host, userName, userpwd);
         var queryResult =
@@ -155,12 +155,12 @@ public class MovementController : MonoBehaviour
             {
                 // InvariantCulture parses the stored strings with '.' as the decimal separator,
                 // whatever the machine locale.
-                this.stdCyle.addNewRotationToAxis(0, Double.Parse(queryResult[i].Entries[j].A1, System.Globalization.CultureInfo.InvariantCulture));
-                this.stdCyle.addNewRotationToAxis(1, Double.Parse(queryResult[i].Entries[j].A2, System.Globalization.CultureInfo.InvariantCulture));
-                this.stdCyle.addNewRotationToAxis(2, Double.Parse(queryResult[i].Entries[j].A3, System.Globalization.CultureInfo.InvariantCulture));
-                this.stdCyle.addNewRotationToAxis(3, Double.Parse(queryResult[i].Entries[j].A4, System.Globalization.CultureInfo.InvariantCulture));
-                this.stdCyle.addNewRotationToAxis(4, Double.Parse(queryResult[i].Entries[j].A5, System.Globalization.CultureInfo.InvariantCulture));
-                this.stdCyle.addNewRotationToAxis(5, Double.Parse(queryResult[i].Entries[j].A6, System.Globalization.CultureInfo.InvariantCulture));
+                this.stdCycle.addNewRotationToAxis(0, Double.Parse(queryResult[i].Entries[j].A1, System.Globalization.CultureInfo.InvariantCulture));
+                this.stdCycle.addNewRotationToAxis(1, Double.Parse(queryResult[i].Entries[j].A2, System.Globalization.CultureInfo.InvariantCulture));
+                this.stdCycle.addNewRotationToAxis(2, Double.Parse(queryResult[i].Entries[j].A3, System.Globalization.CultureInfo.InvariantCulture));
+                this.stdCycle.addNewRotationToAxis(3, Double.Parse(queryResult[i].Entries[j].A4, System.Globalization.CultureInfo.InvariantCulture));
+                this.stdCycle.addNewRotationToAxis(4, Double.Parse(queryResult[i].Entries[j].A5, System.Globalization.CultureInfo.InvariantCulture));
+                this.stdCycle.addNewRotationToAxis(5, Double.Parse(queryResult[i].Entries[j].A6, System.Globalization.CultureInfo.InvariantCulture));
             }
         }
         
@@ -176,7 +176,7 @@ public class MovementController : MonoBehaviour
                 float y_pos = float.Parse(tcpPositionQueryResult[i].Entries[j].Y_pos, System.Globalization.CultureInfo.InvariantCulture);
                 float z_pos = float.Parse(tcpPositionQueryResult[i].Entries[j].Z_pos, System.Globalization.CultureInfo.InvariantCulture);
                 Vector3 tmpVec = new Vector3(x_pos, y_pos, z_pos);
-                this.stdCyle.addNewTcpPosition(tmpVec);
+                this.stdCycle.addNewTcpPosition(tmpVec);
             }
         }
         // Only the standard replay takes the standard cycle as current. For any other index,
@@ -184,7 +184,7 @@ public class MovementController : MonoBehaviour
         if (cycleToSimulate == -1)
         {
             // setting initial current cycle to std cycle
-            currentCycle = stdCyle;
+            currentCycle = stdCycle;
         }
     }
 
@@ -346,12 +346,12 @@ public class MovementController : MonoBehaviour
         {
             Debug.Log("Cycle " + x + ":");
 
-            Debug.Log(allActionCycles[0].getFullCycleFromAxis(1)[x] + "  :  " + stdCyle.getFullCycleFromAxis(1)[x]);
-            Debug.Log(allActionCycles[0].getFullCycleFromAxis(2)[x] + "  :  " + stdCyle.getFullCycleFromAxis(2)[x]);
-            Debug.Log(allActionCycles[0].getFullCycleFromAxis(3)[x] + "  :  " + stdCyle.getFullCycleFromAxis(3)[x]);
-            Debug.Log(allActionCycles[0].getFullCycleFromAxis(4)[x] + "  :  " + stdCyle.getFullCycleFromAxis(4)[x]);
-            Debug.Log(allActionCycles[0].getFullCycleFromAxis(5)[x] + "  :  " + stdCyle.getFullCycleFromAxis(5)[x]);
-            Debug.Log(allActionCycles[0].getFullCycleFromAxis(6)[x] + "  :  " + stdCyle.getFullCycleFromAxis(6)[x]);
+            Debug.Log(allActionCycles[0].getFullCycleFromAxis(1)[x] + "  :  " + stdCycle.getFullCycleFromAxis(1)[x]);
+            Debug.Log(allActionCycles[0].getFullCycleFromAxis(2)[x] + "  :  " + stdCycle.getFullCycleFromAxis(2)[x]);
+            Debug.Log(allActionCycles[0].getFullCycleFromAxis(3)[x] + "  :  " + stdCycle.getFullCycleFromAxis(3)[x]);
+            Debug.Log(allActionCycles[0].getFullCycleFromAxis(4)[x] + "  :  " + stdCycle.getFullCycleFromAxis(4)[x]);
+            Debug.Log(allActionCycles[0].getFullCycleFromAxis(5)[x] + "  :  " + stdCycle.getFullCycleFromAxis(5)[x]);
+            Debug.Log(allActionCycles[0].getFullCycleFromAxis(6)[x] + "  :  " + stdCycle.getFullCycleFromAxis(6)[x]);
             Debug.Log("");
         }
     }
@@ -367,7 +367,7 @@ public class MovementController : MonoBehaviour
         ActionCycle toLoad;
         if (cycleToSimulate == -1)
         {
-            toLoad = stdCyle;
+            toLoad = stdCycle;
         }
         else
         {
@@ -408,7 +408,7 @@ public class MovementController : MonoBehaviour
         ActionCycle toLoad;
         if (cycleToSimulate == -1)
         {
-            toLoad = stdCyle;
+            toLoad = stdCycle;
         }
         else
         {
@@ -436,17 +436,17 @@ public class MovementController : MonoBehaviour
     private void setRobotToPositionStd(int step)
     {
         axis1.transform.localEulerAngles = new Vector3(axis1.transform.localEulerAngles.x,
-            (float) stdCyle.getFullCycleFromAxis(1)[step], axis1.transform.localEulerAngles.z);
+            (float) stdCycle.getFullCycleFromAxis(1)[step], axis1.transform.localEulerAngles.z);
         axis2.transform.localEulerAngles = new Vector3(axis2.transform.localEulerAngles.x,
-            axis2.transform.localEulerAngles.y, (float) stdCyle.getFullCycleFromAxis(2)[step]);
+            axis2.transform.localEulerAngles.y, (float) stdCycle.getFullCycleFromAxis(2)[step]);
         axis3.transform.localEulerAngles = new Vector3(axis3.transform.localEulerAngles.x,
-            axis3.transform.localEulerAngles.y, (float) stdCyle.getFullCycleFromAxis(3)[step]);
-        axis4.transform.localEulerAngles = new Vector3((float) stdCyle.getFullCycleFromAxis(4)[step],
+            axis3.transform.localEulerAngles.y, (float) stdCycle.getFullCycleFromAxis(3)[step]);
+        axis4.transform.localEulerAngles = new Vector3((float) stdCycle.getFullCycleFromAxis(4)[step],
             axis4.transform.localEulerAngles.y, axis4.transform.localEulerAngles.z);
         axis5.transform.localEulerAngles = new Vector3(axis5.transform.localEulerAngles.x,
-            (float) stdCyle.getFullCycleFromAxis(5)[step], axis5.transform.localEulerAngles.z);
+            (float) stdCycle.getFullCycleFromAxis(5)[step], axis5.transform.localEulerAngles.z);
         axis6.transform.localEulerAngles = new Vector3(axis6.transform.localEulerAngles.x,
-            axis6.transform.localEulerAngles.y, (float) stdCyle.getFullCycleFromAxis(6)[step]);
+            axis6.transform.localEulerAngles.y, (float) stdCycle.getFullCycleFromAxis(6)[step]);
     }
 
     async Task test()
@@ -547,7 +547,7 @@ public class MovementController : MonoBehaviour
 
     public Vector3 getTcpPositionOfStandardActionCycleForCurrentStep()
     {
-        return stdCyle.getTcpPositionForStep(currentStep);
+        return stdCycle.getTcpPositionForStep(currentStep);
     }
 
     public void resetMean()

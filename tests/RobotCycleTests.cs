@@ -84,13 +84,13 @@ public class RobotCycleTests
     {
         var scene = started(dataSet, cycle);
         var movement = scene.movement;
-        foreach (var loaded in new[] { movement.currentCycle, movement.stdCyle })
+        foreach (var loaded in new[] { movement.currentCycle, movement.stdCycle })
         {
             for (var axis = 1; axis <= 6; axis++)
             {
                 Assert.Equal(73, loaded.getFullCycleFromAxis(axis).Count);
                 // The seed lifts a cycle's angles by step * mean / 250 over the standard ones: this tells its table.
-                Assert.Equal(1 + 72 * mean / 250, movement.currentCycle.getFullCycleFromAxis(axis)[72] / movement.stdCyle.getFullCycleFromAxis(axis)[72], 5);
+                Assert.Equal(1 + 72 * mean / 250, movement.currentCycle.getFullCycleFromAxis(axis)[72] / movement.stdCycle.getFullCycleFromAxis(axis)[72], 5);
             }
             loaded.getTcpPositionForStep(72);
             Assert.Throws<ArgumentOutOfRangeException>(() => loaded.getTcpPositionForStep(73));
