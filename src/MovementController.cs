@@ -89,7 +89,7 @@ public class MovementController : MonoBehaviour
             // The step interval shrinks as speedMultiplier grows, e.g. stepTimeInSeconds 1 and
             // speedMultiplier 2 give a new step every 0.5 s. A speedMultiplier of 0 makes the
             // interval infinite.
-            nextUpdate = Time.time + (float) (stepTimeInSeconds / speedMultiplier);
+            nextUpdate = Time.time + stepTimeInSeconds / speedMultiplier;
             // Deviation is recorded for the step that just ended, before currentStep moves on. Step 0
             // has not been played before its snap below, so a boundary at step 0 records nothing.
             if (mode == MODE_RUNNING && currentStep > 0)
@@ -358,7 +358,7 @@ public class MovementController : MonoBehaviour
 
     /// <summary>
     /// Adds to each axis the fraction of the current step's recorded angle change that this frame
-    /// represents. For example, with a 0.5 s step interval and a 0.016 s frame, i = 0.032, so a 10°
+    /// represents. For example, with a 0.5 s step interval and a 0.016 s frame, stepFraction = 0.032, so a 10°
     /// step adds 0.32° this frame. Summed over one interval, the additions approach the full
     /// recorded delta.
     /// </summary>
@@ -374,7 +374,7 @@ public class MovementController : MonoBehaviour
             toLoad = currentCycle;
         }
 
-        float i = time / (float) (stepTimeInSeconds / speedMultiplier);
+        float stepFraction = time / (stepTimeInSeconds / speedMultiplier);
         Debug.Log(currentStep);
 
         float a1Speed = (float) (toLoad.getFullCycleFromAxis(1)[currentStep] - toLoad.getFullCycleFromAxis(1)[currentStep - 1]);
@@ -386,12 +386,12 @@ public class MovementController : MonoBehaviour
         
         // Each axis turns about its own local Euler component (y, z, z, x, y, z), matching the
         // components set absolutely in _setRobotToPosition.
-        axis1.transform.localEulerAngles = new Vector3(axis1.transform.localEulerAngles.x, axis1.transform.localEulerAngles.y + (a1Speed*i), axis1.transform.localEulerAngles.z);
-        axis2.transform.localEulerAngles = new Vector3(axis2.transform.localEulerAngles.x, axis2.transform.localEulerAngles.y,axis2.transform.localEulerAngles.z + (a2Speed*i));
-        axis3.transform.localEulerAngles = new Vector3(axis3.transform.localEulerAngles.x, axis3.transform.localEulerAngles.y, axis3.transform.localEulerAngles.z + (a3Speed*i));
-        axis4.transform.localEulerAngles = new Vector3(axis4.transform.localEulerAngles.x + (a4Speed*i), axis4.transform.localEulerAngles.y, axis4.transform.localEulerAngles.z);
-        axis5.transform.localEulerAngles = new Vector3(axis5.transform.localEulerAngles.x, axis5.transform.localEulerAngles.y + (a5Speed*i),axis5.transform.localEulerAngles.z);
-        axis6.transform.localEulerAngles = new Vector3(axis6.transform.localEulerAngles.x, axis6.transform.localEulerAngles.y,axis6.transform.localEulerAngles.z + (a6Speed*i));
+        axis1.transform.localEulerAngles = new Vector3(axis1.transform.localEulerAngles.x, axis1.transform.localEulerAngles.y + (a1Speed*stepFraction), axis1.transform.localEulerAngles.z);
+        axis2.transform.localEulerAngles = new Vector3(axis2.transform.localEulerAngles.x, axis2.transform.localEulerAngles.y,axis2.transform.localEulerAngles.z + (a2Speed*stepFraction));
+        axis3.transform.localEulerAngles = new Vector3(axis3.transform.localEulerAngles.x, axis3.transform.localEulerAngles.y, axis3.transform.localEulerAngles.z + (a3Speed*stepFraction));
+        axis4.transform.localEulerAngles = new Vector3(axis4.transform.localEulerAngles.x + (a4Speed*stepFraction), axis4.transform.localEulerAngles.y, axis4.transform.localEulerAngles.z);
+        axis5.transform.localEulerAngles = new Vector3(axis5.transform.localEulerAngles.x, axis5.transform.localEulerAngles.y + (a5Speed*stepFraction),axis5.transform.localEulerAngles.z);
+        axis6.transform.localEulerAngles = new Vector3(axis6.transform.localEulerAngles.x, axis6.transform.localEulerAngles.y,axis6.transform.localEulerAngles.z + (a6Speed*stepFraction));
     }
     
     private void setRobotToPosition()
