@@ -268,13 +268,13 @@ public class MovementController : MonoBehaviour
     String getTableName(int cycle, double mean)
     {
         var tableName = "mean_";
-        var maxDen = 100;
-        var factor = 0.01;
+        var cyclesPerWearStep = 100;
+        var wearFactor = 0.01;
         // Integer division, so cycles 150 and 100 both give 1 increment.
-        var maxCycleRange = cycle / maxDen;
-        for (var i = 0; i < maxCycleRange; i++)
+        var wearSteps = cycle / cyclesPerWearStep;
+        for (var i = 0; i < wearSteps; i++)
         {
-            mean += mean * factor;
+            mean += mean * wearFactor;
         }
 
         mean = Math.Round(mean, 5, MidpointRounding.AwayFromZero);

@@ -52,11 +52,11 @@ public class Settings : MonoBehaviour
 	public void setMean()
 	{
 		setCurrentSettings();
-		float venFaktor = 0.01f;
-		int cyclesPerVen = 100;
+		float wearFactor = 0.01f;
+		int cyclesPerWearStep = 100;
 
 		// Integer division: cycles 0 to 99 give 0 wear steps, 250 gives 2.
-		int venCycles = cycle / cyclesPerVen;
+		int wearSteps = cycle / cyclesPerWearStep;
 
 		if (dataSet == 0 || dataSet == 2)
 		{
@@ -69,9 +69,9 @@ public class Settings : MonoBehaviour
 
 		// Compounds 1% per 100 cycles, e.g. dataset 1 at cycle 250 gives 0.25 * 1.01^2 = 0.25503
 		// mm. A cycle of -1 gives 0 steps.
-		for(int i=0; i<venCycles; i++)
+		for(int i=0; i<wearSteps; i++)
 		{
-			_mean *= (1.0f + (float)venFaktor);
+			_mean *= (1.0f + wearFactor);
 		}
 
 		meanOutput.text = _mean.ToString("0.00000");
