@@ -175,8 +175,7 @@ public class MovementController : MonoBehaviour
                 float x_pos = float.Parse(tcpPositionQueryResult[i].Entries[j].X_pos, System.Globalization.CultureInfo.InvariantCulture);
                 float y_pos = float.Parse(tcpPositionQueryResult[i].Entries[j].Y_pos, System.Globalization.CultureInfo.InvariantCulture);
                 float z_pos = float.Parse(tcpPositionQueryResult[i].Entries[j].Z_pos, System.Globalization.CultureInfo.InvariantCulture);
-                Vector3 tmpVec = new Vector3(x_pos, y_pos, z_pos);
-                this.stdCycle.addNewTcpPosition(tmpVec);
+                this.stdCycle.addNewTcpPosition(new Vector3(x_pos, y_pos, z_pos));
             }
         }
         // Only the standard replay takes the standard cycle as current. For any other index,
@@ -251,8 +250,7 @@ public class MovementController : MonoBehaviour
                 var x_pos = float.Parse(tcpPositionQueryResult[i].Entries[j].X_pos, System.Globalization.CultureInfo.InvariantCulture);
                 var y_pos = float.Parse(tcpPositionQueryResult[i].Entries[j].Y_pos, System.Globalization.CultureInfo.InvariantCulture);
                 var z_pos = float.Parse(tcpPositionQueryResult[i].Entries[j].Z_pos, System.Globalization.CultureInfo.InvariantCulture);
-                Vector3 tmpVec = new Vector3(x_pos, y_pos, z_pos);
-                currentLoadedCycle.addNewTcpPosition(tmpVec);
+                currentLoadedCycle.addNewTcpPosition(new Vector3(x_pos, y_pos, z_pos));
             }
         }
         
